@@ -83,10 +83,10 @@ namespace Example
 
         GameObject Make(string name, float distance)
         {
-            var made = new GameObject(name);
-            made.transform.position = new Vector3(distance, 0f, 0f);
-            this.made.Add(made);
-            return made;
+            var gameObject = new GameObject(name);
+            gameObject.transform.position = new Vector3(distance, 0f, 0f);
+            made.Add(gameObject);
+            return gameObject;
         }
 
         CharacterMaster Master(string name, TeamIndex team)
