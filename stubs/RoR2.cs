@@ -238,7 +238,11 @@ namespace RoR2
 
         public SphereSearch FilterCandidatesByColliderEntities()
         {
-            candidates.RemoveAll(c => !(c.GetComponent<EntityLocator>() && c.GetComponent<EntityLocator>().entity));
+            candidates.RemoveAll(c =>
+            {
+                var locator = c.GetComponent<EntityLocator>();
+                return !(locator && locator.entity);
+            });
             return this;
         }
 
