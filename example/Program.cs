@@ -21,6 +21,7 @@ namespace Example
             var interactables = new[] { scene.nearDrone, scene.nearTurret, scene.farDrone, scene.chest };
             var minions = new[] { ("player's drone", scene.drone), ("player's turret", scene.turret), ("player's other minion", scene.otherMinion), ("enemy's drone", scene.enemyDrone) };
             var before = minions.Select(m => m.Item2.health).ToArray();
+            var names = interactables.Select(i => i.name).ToArray();
             Simulation.Step(1);
             Console.WriteLine("Repair indicators, with " + scene.slot.stock + " stock:");
             foreach (var interactable in interactables)
@@ -40,9 +41,9 @@ namespace Example
                 Console.WriteLine("  " + minions[i].Item1 + ": " + before[i] + " -> " + minions[i].Item2.health + " of " + minions[i].Item2.fullHealth);
             }
             Console.WriteLine("Broken drones and chest after:");
-            foreach (var interactable in interactables)
+            for (var i = 0; i < interactables.Length; i++)
             {
-                Console.WriteLine("  " + interactable.name + ": " + (interactable ? "still there, available: " + interactable.GetComponent<PurchaseInteraction>().available : "repaired"));
+                Console.WriteLine("  " + names[i] + ": " + (interactables[i] ? "still there, available: " + interactables[i].GetComponent<PurchaseInteraction>().available : "repaired"));
             }
             Console.WriteLine("Player's minions now: " + string.Join(", ", scene.PlayerMinions()));
             Console.WriteLine("Stock left: " + scene.slot.stock);
