@@ -78,7 +78,7 @@ namespace DroneMod.Modules.Items
             ItemAPI.Add(myEquipment);
 
             On.RoR2.EquipmentSlot.PerformEquipmentAction += EquipmentSlot_PerformEquipmentAction;
-            On.RoR2.EquipmentCatalog.Init += EquipmentSlot_Init;
+            On.RoR2.EquipmentCatalog.Init += EquipmentCatalog_Init;
 
             Hooks();
         }
@@ -94,7 +94,7 @@ namespace DroneMod.Modules.Items
             FixedUpdate(self);
         }
 
-        internal static void EquipmentSlot_Init(On.RoR2.EquipmentCatalog.orig_Init orig)
+        internal static void EquipmentCatalog_Init(On.RoR2.EquipmentCatalog.orig_Init orig)
         {
             orig();
             GetEquipmentIndex();
