@@ -147,9 +147,9 @@ namespace DroneMod.Modules.Items
                                 if (IsDroneName(Language.GetString(purchaseInteraction.displayNameToken, Language.english.name)) ||
                                     IsDroneName(purchaseInteraction.displayNameToken))
                                 {
-                                    var svm = entity.GetComponent<SummonMasterBehavior>();
+                                    var summonMasterBehavior = entity.GetComponent<SummonMasterBehavior>();
 
-                                    if (svm)
+                                    if (summonMasterBehavior)
                                     {
                                         var droneRepairKitPurchaseEffect = purchaseInteraction.GetComponent<DroneRepairKitPurchaseEffect>();
                                         if (!droneRepairKitPurchaseEffect)
@@ -356,11 +356,11 @@ namespace DroneMod.Modules.Items
 
                 if (PurchaseInteractionIsValidTarget(purchaseInteraction))
                 {
-                    var svm = entity.GetComponent<SummonMasterBehavior>();
+                    var summonMasterBehavior = entity.GetComponent<SummonMasterBehavior>();
 
-                    if (svm)
+                    if (summonMasterBehavior)
                     {
-                        if (IsDroneName(svm.masterPrefab.name))
+                        if (IsDroneName(summonMasterBehavior.masterPrefab.name))
                         {
                             dronesToPurchase.Add(purchaseInteraction);
                         }
