@@ -187,13 +187,13 @@ namespace DroneMod.Modules.Items
 
         internal static void CreateOrbEffect()
         {
-            var GoldOrb = Resources.Load<GameObject>("Prefabs/Effects/Orbeffects/InfusionOrbEffect");
+            var infusionOrbEffect = Resources.Load<GameObject>("Prefabs/Effects/Orbeffects/InfusionOrbEffect");
 
-            orbEffect = PrefabAPI.InstantiateClone(GoldOrb, "DroneRepairOrbEffect", false);
+            orbEffect = PrefabAPI.InstantiateClone(infusionOrbEffect, "DroneRepairOrbEffect", false);
 
-            var main = orbEffect.GetComponentsInChildren<ParticleSystem>();
+            var particleSystems = orbEffect.GetComponentsInChildren<ParticleSystem>();
 
-            var core = main[0];
+            var core = particleSystems[0];
 
             var module = core.main;
             module.startColor = new ParticleSystem.MinMaxGradient(new Color32(255, 210, 40, 255));
@@ -201,7 +201,7 @@ namespace DroneMod.Modules.Items
             var subModule = core.colorOverLifetime;
             subModule.enabled = false;
 
-            var glow = main[1];
+            var glow = particleSystems[1];
 
             module = glow.main;
             module.startColor = new ParticleSystem.MinMaxGradient(new Color32(255, 200, 0, 10));
@@ -211,9 +211,9 @@ namespace DroneMod.Modules.Items
             trail.materials[0].SetTexture("_RemapTex", Assets.mainAssetBundle.LoadAsset<Texture>("texRampDroneRepair"));
             trail.materials[0].SetColor("_TintColor", new Color32(255, 210, 40, 255));
 
-            var orbeffect = orbEffect.GetComponentInChildren<OrbEffect>();
+            var orbEffectComponent = orbEffect.GetComponentInChildren<OrbEffect>();
 
-            orbeffect.onArrival = null;
+            orbEffectComponent.onArrival = null;
 
             EffectAPI.AddEffect(orbEffect);
         }
