@@ -18,8 +18,3 @@ namespace BepInEx
         public BepInDependency(string DependencyGUID) { }
     }
 }
-
-namespace BepInEx.Configuration
-{
-    public class ConfigFile { }
-}

@@ -1,4 +1,4 @@
-// Stand-in for R2API (ItemAPI, LanguageAPI, PrefabAPI, EffectAPI, DamageAPI, R2APISubmoduleDependency), written from
+// Stand-in for R2API (ItemAPI, LanguageAPI, PrefabAPI, EffectAPI, R2APISubmoduleDependency), written from
 // what DroneMod and its example call; it registers on the stand-in game.
 using System;
 using System.Collections.Generic;
@@ -58,8 +58,6 @@ namespace R2API
             return effects.Add(effect);
         }
     }
-
-    public static class DamageAPI { }
 }
 
 namespace R2API.Utils

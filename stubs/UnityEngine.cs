@@ -374,13 +374,3 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg0) => calls?.Invoke(arg0);
     }
 }
-
-namespace UnityEngine.Networking
-{
-    public class NetworkBehaviour : MonoBehaviour { }
-}
-
-namespace UnityEngine.Rendering
-{
-    public enum ShadowCastingMode { Off, On }
-}

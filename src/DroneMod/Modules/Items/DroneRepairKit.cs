@@ -1,15 +1,9 @@
-using BepInEx.Configuration;
 using R2API;
 using RoR2;
 using RoR2.Orbs;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using static DroneMod.DroneMod;
-using static R2API.DamageAPI;
 
 namespace DroneMod.Modules.Items
 {
