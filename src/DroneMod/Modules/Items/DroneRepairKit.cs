@@ -220,7 +220,7 @@ namespace DroneMod.Modules.Items
         internal static bool IsDroneName(string name)
         {
             name = name.ToUpper();
-            return (name.Contains("DRONE") || name.Contains("TURRET") || name.Contains("ROBOBALL")) || name.Contains("PROBE");
+            return name.Contains("DRONE") || name.Contains("TURRET") || name.Contains("ROBOBALL") || name.Contains("PROBE");
         }
 
         internal static bool ContainsInsensitive(string element, string str)
